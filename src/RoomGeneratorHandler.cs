@@ -10,7 +10,7 @@ using System;
 /// </summary>
 public class RoomGeneratorHandler : MonoBehaviour
 {
-    JObject obj;
+    JObject settings;
     private System.Random rand = new System.Random();
 
     public List<Direction> alreadyUsed = new List<Direction>();
@@ -33,11 +33,11 @@ public class RoomGeneratorHandler : MonoBehaviour
             throw;
         }
         string JSONString = Resources.Load<TextAsset>("generator").text;
-        obj = JObject.Parse(JSONString);
+        settings = JObject.Parse(JSONString);
         
         Debug.Log(Application.dataPath);
 
-        int roomsTarget = (int)obj["rooms_target"];
+        int roomsTarget = (int)settings["rooms_target"];
 
         // Names the room by its order of creation, read before the counter is incremented, so the
         // first room is "0".
@@ -66,7 +66,7 @@ public class RoomGeneratorHandler : MonoBehaviour
     }
     private void StartGeneration()
     {
-        if (roomManager.GetComponent<RoomManager>().numOfTries < (int)obj["tries"])
+        if (roomManager.GetComponent<RoomManager>().numOfTries < (int)settings["tries"])
         {
             roomManager.GetComponent<RoomManager>().numOfTries++;
             // Picks one of this room's doors; the new room must come from the opposite list so its
@@ -74,21 +74,21 @@ public class RoomGeneratorHandler : MonoBehaviour
             int theNumber = rand.Next(0, doorDirections.Length);
             Direction whichDoor = doorDirections[theNumber];
             var doors = DirectionToDoors(GetOppositeDirection(whichDoor));
-            GameObject nextDoor = doors[rand.Next(0, doors.Length)];
+            GameObject nextRoom = doors[rand.Next(0, doors.Length)];
 
-            Vector3 getDoorSpawnPos = gameObject.transform.position;
+            Vector3 spawnPos = gameObject.transform.position;
             // Rooms are 18 units apart horizontally and 10 vertically, so a room at (0,0) places a
             // right neighbour at (18,0).
-            getDoorSpawnPos += GetVectorOffset(whichDoor);
+            spawnPos += GetVectorOffset(whichDoor);
             // Occupied spot: retries with another random door, each retry using up one try, so
             // recursion stops at the tries limit.
-            if (roomManager.GetComponent<RoomManager>().existingRoomLocs.Contains(getDoorSpawnPos))
+            if (roomManager.GetComponent<RoomManager>().existingRoomLocs.Contains(spawnPos))
             {
                 StartGeneration();
             }
             else
             {
-                Instantiate(nextDoor, getDoorSpawnPos, Quaternion.identity);
+                Instantiate(nextRoom, spawnPos, Quaternion.identity);
             }
         }
     }
