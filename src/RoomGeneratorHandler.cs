@@ -22,7 +22,7 @@ public class RoomGeneratorHandler : MonoBehaviour
 
     private void Start()
     {
-        UnityEngine.Debug.Log("Started Start() for " + gameObject.name);
+        Debug.Log("Started Start() for " + gameObject.name);
         try
         {
             roomManager = GameObject.Find("RoomManager");
@@ -32,8 +32,7 @@ public class RoomGeneratorHandler : MonoBehaviour
             Console.WriteLine(ex);
             throw;
         }
-        string JSONString = Resources.Load<TextAsset>("generator").text;
-        settings = JObject.Parse(JSONString);
+        settings = JObject.Parse(Resources.Load<TextAsset>("generator").text);
         
         Debug.Log(Application.dataPath);
 
@@ -71,8 +70,7 @@ public class RoomGeneratorHandler : MonoBehaviour
             roomManager.GetComponent<RoomManager>().numOfTries++;
             // Picks one of this room's doors; the new room must come from the opposite list so its
             // door faces back here.
-            int theNumber = rand.Next(0, doorDirections.Length);
-            Direction whichDoor = doorDirections[theNumber];
+            Direction whichDoor = doorDirections[rand.Next(0, doorDirections.Length)];
             var doors = DirectionToDoors(GetOppositeDirection(whichDoor));
             GameObject nextRoom = doors[rand.Next(0, doors.Length)];
 
